@@ -116,9 +116,9 @@ namespace BibleGame
 
         public void ShootStone()
         {
-            // && binds tighter than ||, so the !stoneShot guard applies only to the gamepad
-            // button; pressing the A key re-aims and re-fires a stone already in flight.
-            if (screenManager.Input.keyPressed(Keys.A) || screenManager.Input.ButtonPressed(screenManager.Player.Index, Buttons.A) && !stoneShot)
+            // The !stoneShot guard covers both the A key and the pad button, so a stone in flight
+            // is never re-aimed.
+            if ((screenManager.Input.keyPressed(Keys.A) || screenManager.Input.ButtonPressed(screenManager.Player.Index, Buttons.A)) && !stoneShot)
                 {
                     if (!stoneShot && !screenManager.AudioManager.IsSoundPlaying("SlingShot"))
                     {

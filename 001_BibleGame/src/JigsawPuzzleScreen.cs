@@ -161,7 +161,7 @@ namespace BibleGame
                             if (Vector2.Distance(puzzle.pieces[selectedPiece].position, puzzle.pieces[selectedPiece].finalPosition) < 10)
                             {
                                 // Snapped pieces get depth 1.0, so any lower-depth piece wins a
-                                // pick over them and FrontToBack draws them on top.
+                                // pick over them and BackToFront draws them underneath.
                                 puzzle.pieces[selectedPiece].depth = 1.0f;
                                 puzzle.pieces[selectedPiece].position = puzzle.pieces[selectedPiece].finalPosition;
                             }
@@ -200,8 +200,8 @@ namespace BibleGame
             spriteBatch.Begin();
             background.Draw(spriteBatch,new Rectangle(0,0,ScreenManager.ScreenWidth,ScreenManager.ScreenHeight),new Color(Color.White,TransitionAlpha));
             spriteBatch.End();
-            // Pieces are sorted by depth so held and snapped pieces layer predictably.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend,SpriteSortMode.FrontToBack,SaveStateMode.None);
+            // BackToFront draws the lowest depth last, on top: the piece that A picks.
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend,SpriteSortMode.BackToFront,SaveStateMode.None);
             puzzle.Draw(spriteBatch,new Color(Color.White,TransitionAlpha));
             spriteBatch.End();
             spriteBatch.Begin();

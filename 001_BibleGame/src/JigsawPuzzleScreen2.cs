@@ -169,7 +169,7 @@ namespace BibleGame
                             if (Vector2.Distance(puzzle.pieces[selectedPiece].position, puzzle.pieces[selectedPiece].finalPosition) < 10)
                             {
                                 // A snapped piece gets depth 1.0, which loses to any lower-depth
-                                // piece when picking, and is drawn in front under FrontToBack
+                                // piece when picking, and is drawn behind it under BackToFront
                                 // sorting.
                                 puzzle.pieces[selectedPiece].depth = 1.0f;
                                 puzzle.pieces[selectedPiece].position = puzzle.pieces[selectedPiece].finalPosition;
@@ -213,8 +213,8 @@ namespace BibleGame
             spriteBatch.Begin();
             background.Draw(spriteBatch,new Rectangle(0,0,ScreenManager.ScreenWidth,ScreenManager.ScreenHeight),new Color(Color.White,TransitionAlpha));
             spriteBatch.End();
-            // FrontToBack sorting lets each piece's depth decide draw order among the pieces.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend,SpriteSortMode.FrontToBack,SaveStateMode.None);
+            // BackToFront sorting draws the lowest depth on top, the piece that A picks.
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend,SpriteSortMode.BackToFront,SaveStateMode.None);
             puzzle.Draw(spriteBatch,new Color(Color.White,TransitionAlpha));
             spriteBatch.End();
             spriteBatch.Begin();

@@ -210,9 +210,9 @@ namespace BibleGame
                     // Swap Screen
                     screenManager.SwapScreen("MainGame", "MainMenu");
 
-                if (screenManager.Input.keyPressed( Keys.A ) || screenManager.Input.ButtonPressed(screenManager.Player.Index, Buttons.Start))
+                if (screenManager.Input.keyPressed( Keys.Y ) || screenManager.Input.ButtonPressed(screenManager.Player.Index, Buttons.Y) || screenManager.Input.ButtonPressed(screenManager.Player.Index, Buttons.Start))
                 {
-                    // A or Start only advances once an answer has been shown; before that it does
+                    // Y or Start only advances once an answer has been shown; before that it does
                     // nothing, so a question cannot be skipped unanswered.
                     if (showCorrect || showIncorrect)
                     {
@@ -255,11 +255,11 @@ namespace BibleGame
 
 
                 // Answer keys are ignored once a result is showing, so the first choice per
-                // question stands. Y maps to the first answer, B to the second and X to the third,
+                // question stands. A maps to the first answer, B to the second and X to the third,
                 // matching correct values 0, 1 and 2.
                 if (!showCorrect && !showIncorrect)
                 {
-                    if (screenManager.Input.keyPressed( Keys.Y ) || screenManager.Input.ButtonPressed(screenManager.Player.Index, Buttons.Y))
+                    if (screenManager.Input.keyPressed( Keys.A ) || screenManager.Input.ButtonPressed(screenManager.Player.Index, Buttons.A))
                     {
                         if (correct == 0)
                         {

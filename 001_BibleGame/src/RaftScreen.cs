@@ -16,8 +16,7 @@ namespace BibleGame
         Sprite background;
         RaftPuzzle puzzle;
         /// <summary>
-        /// Created when the screen is built, so its scale animation runs from the first update, and
-        /// the banner shows immediately rather than after a win.
+        /// Updated and drawn only once the game is won, so its scale animation starts at the win.
         /// </summary>
         YouWin win = new YouWin();
 
@@ -97,7 +96,8 @@ namespace BibleGame
                 lostRightBool = true;
             }
 
-            win.Update(gameTime);
+            if (gameWon)
+                win.Update(gameTime);
             HandleInput();
             base.Update(gameTime);
         }
@@ -118,7 +118,8 @@ namespace BibleGame
                 lossLeft.Draw(spriteBatch, Color.White);
             if (lostRightBool)
                 lossRight.Draw(spriteBatch, new Color(Color.White, TransitionAlpha));
-            win.Draw(spriteBatch);
+            if (gameWon)
+                win.Draw(spriteBatch);
             spriteBatch.End();
 
             base.Draw(spriteBatch);

@@ -66,7 +66,7 @@ namespace BibleGame
                 {
                     screenManager.Player.Index =(PlayerIndex)i;     // sets player index to whatever gamepad is pressed
                     screenManager.SwapScreen("Title", "MainMenu");
-                  
+                    break;
                 }
             }
             base.HandleInput();

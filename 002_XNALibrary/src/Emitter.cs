@@ -63,21 +63,21 @@ namespace XNALibrary
         }
 
         /// <summary>
-        /// At most one particle is activated per call, so with emitRate 1000 (interval 0.001 s) and
-        /// 60 frames per second only about 60 spawn per second, not 1000.
+        /// One particle is activated for every emit interval that has passed, so emitRate 1000
+        /// (interval 0.001 s) spawns about 1000 a second at any frame rate.
         /// </summary>
         public virtual void Update(GameTime gameTime)
         {
             timeSinceEmit += gameTime.ElapsedGameTime.TotalSeconds;
 
             //create particles
-            if (timeSinceEmit > TimeSpan.FromSeconds(1).TotalSeconds / emitRate)
+            while (timeSinceEmit > TimeSpan.FromSeconds(1).TotalSeconds / emitRate)
             {
                 //obtain the next free particle
                 particles[i].isAlive = true;
                 particles[i].position = position;
 
-                timeSinceEmit = 0;
+                timeSinceEmit -= TimeSpan.FromSeconds(1).TotalSeconds / emitRate;
                 i++;
                 // Wraps to the start of the pool, reviving the oldest slot even if it is still
                 // alive.

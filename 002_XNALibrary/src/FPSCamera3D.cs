@@ -17,10 +17,10 @@ namespace XNALibrary
         /// </summary>
         public void HandleInput(InputManager input)
         {
-            // Stick X feeds rotationX and stick Y feeds rotationY; the values are degrees,
-            // converted with ToRadians below.
-            rotationX += input.ThumbStickPositionX(PlayerIndex.One, false);
-            rotationY += input.ThumbStickPositionY(PlayerIndex.One, false);
+            // Stick X turns (rotationY) and stick Y looks up and down (rotationX); the values are
+            // degrees, converted with ToRadians below.
+            rotationY += input.ThumbStickPositionX(PlayerIndex.One, false);
+            rotationX += input.ThumbStickPositionY(PlayerIndex.One, false);
             System.Diagnostics.Debug.WriteLine("" + input.ThumbStickPositionX(PlayerIndex.One, false));
             Matrix fwd;
             Vector3 fwdTranslate;
