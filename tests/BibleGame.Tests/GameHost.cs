@@ -291,7 +291,15 @@ namespace BibleGame.Tests
 
         public void HoldPad(int button, bool down)
         {
-            Do(() => Sdl<SetVirtualButton>("SDL_JoystickSetVirtualButton")(pad, button, (byte)(down ? 1 : 0)));
+            Do(() => HoldPadNow(button, down));
+        }
+
+        /// <summary>
+        /// The same, for code already on the game thread.
+        /// </summary>
+        public void HoldPadNow(int button, bool down)
+        {
+            Sdl<SetVirtualButton>("SDL_JoystickSetVirtualButton")(pad, button, (byte)(down ? 1 : 0));
         }
 
         /// <summary>

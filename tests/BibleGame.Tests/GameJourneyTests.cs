@@ -198,5 +198,370 @@ namespace BibleGame.Tests
             Host.Key("a");
             Assert.True(Host.WaitForActive("Goliath"));
         }
+
+        /// <summary>
+        /// Fires with pad A once the giant, walking 5 a frame, will be where a straight shot
+        /// meets it (wanted) or far from it, and waits for the shot's end.
+        /// </summary>
+        static void Shoot(Screen goliath, bool hit)
+        {
+            Sprite giant = Get<Sprite>(goliath, "goliath");
+            Assert.True(Host.Until(() =>
+            {
+                float x = giant.Position.X;
+                bool left = Get<bool>(goliath, "goliathMovingLeft");
+                // The stone takes 19 frames to rise to the giant's height, after a frame or two
+                // for the press to be read.
+                float meets = x + (left ? -95 : 95);
+                bool fire = hit ? meets == 640 && x > 400 && x < 880
+                                : System.Math.Abs(meets - 640) > 300 && x > 250 && x < 1030;
+                if (fire)
+                    Host.HoldPadNow(GameHost.A, true);
+                return fire;
+            }, 1200));
+            Host.WaitFrames(4);
+            Host.HoldPad(GameHost.A, false);
+            Assert.True(Host.Do(() => Get<bool>(goliath, "stoneShot")));
+        }
+
+        [Fact]
+        public void J06_TheSlingShotWinsOnAHitLosesOnAMissRestartsWithYAndGoesBack()
+        {
+            Assert.True(Host.WaitForActive("Goliath"));
+            Screen goliath = Host.Screen("Goliath");
+            // Frames can run late on a busy machine, so a shot that was timed well may miss;
+            // then Y gives another.
+            for (int shot = 0; shot < 5; shot++)
+            {
+                Shoot(goliath, true);
+                if (Host.Until(() => Get<bool>(goliath, "gameWon") || Get<bool>(goliath, "gameLost"), 60) && Host.Do(() => Get<bool>(goliath, "gameWon")))
+                    break;
+                Host.Key("y");
+                Assert.True(Host.WaitForActive("Goliath"));
+                goliath = Host.Screen("Goliath");
+            }
+            Assert.True(Host.Do(() => Get<bool>(goliath, "gameWon")));
+            // The giant falls to his last frame, which shakes the screen.
+            Assert.True(Host.Until(() => Get<Sprite>(goliath, "goliath").CurrFrame == 2 && Get<bool>(goliath, "shakeScreen"), 60));
+            Host.WaitFrames(40);
+            Assert.False(Host.Do(() => Get<bool>(goliath, "gameLost")));
+
+            Host.Key("y");
+            Screen again = Host.Screen("Goliath");
+            Assert.NotSame(goliath, again);
+            Assert.True(Host.WaitForActive("Goliath"));
+            Shoot(again, false);
+            // A second A while the stone flies does not aim it again.
+            Assert.True(Host.Until(() => Get<Sprite>(again, "stone").Position.Y < 200, 60));
+            float direction = Host.Do(() => Get<float>(again, "stoneDirection"));
+            Host.Key("a");
+            Assert.Equal(direction, Host.Do(() => Get<float>(again, "stoneDirection")));
+            Assert.True(Host.Until(() => Get<bool>(again, "gameLost"), 60));
+            Assert.False(Host.Do(() => Get<bool>(again, "gameWon")));
+
+            Host.Pad(GameHost.Back);
+            Assert.True(Host.WaitForActive("MainMenu"));
+        }
+
+        [Fact]
+        public void J07_TheFullGameAsksTwentyFiveQuestionsFromTheFullSetThenOpensAMiniGame()
+        {
+            Host.Do(() => Guide.SimulateTrialMode = false);
+            try
+            {
+                OpenFromMenu(0, "Category");
+                Host.Key("a");
+                Assert.True(Host.WaitForActive("MainGame"));
+                Assert.Equal("oldlevel1.txt", Game1.questionSet);
+
+                var asked = new List<string>();
+                for (int i = 0; i < 25; i++)
+                    asked.Add(Answer(i < 20));
+                Assert.Equal(25, asked.Distinct().Count());
+                Assert.True(Host.WaitForActive("Score"));
+                Assert.Equal(20, Game1.questionsRight);
+                Assert.Equal(5, Game1.questionsWrong);
+
+                Host.Key("a");
+                string[] games = { "Goliath", "MisMatch", "JigsawPuzzle", "SliderPuzzle", "JigsawPuzzle2", "SliderPuzzle2" };
+                Assert.True(Host.Until(() => games.Any(name => Host.Screens != null && Get<Dictionary<string, Screen>>(Host.Screens, "screens")[name].CurrentScreenState == Screen.ScreenState.Active), 300));
+                Host.Pad(GameHost.Back);
+                Assert.True(Host.WaitForActive("MainMenu"));
+            }
+            finally
+            {
+                Host.Do(() => Guide.SimulateTrialMode = true);
+            }
+        }
+
+        /// <summary>
+        /// Opens a mini-game from the main menu the way the score screen does.
+        /// </summary>
+        static Screen OpenMiniGame(string name, System.Func<ScreenManager, Screen> create)
+        {
+            Assert.True(Host.WaitForActive("MainMenu"));
+            Host.Do(() =>
+            {
+                Host.Screens.ReplaceScreen(name, name, create(Host.Screens));
+                Host.Screens.SwapScreen("MainMenu", name);
+            });
+            Assert.True(Host.WaitForActive(name));
+            return Host.Screen(name);
+        }
+
+        [Theory]
+        [InlineData("SliderPuzzle")]
+        [InlineData("SliderPuzzle2")]
+        public void J08_ASliderTileSlidesIntoTheGapAndASolvedBoardIsSeenAsSolved(string name)
+        {
+            Screen screen = OpenMiniGame(name, manager => name == "SliderPuzzle" ? new SliderPuzzleScreen(manager) : (Screen)new SliderPuzzleScreen2(manager));
+            SliderPuzzle puzzle = Get<SliderPuzzle>(screen, "puzzle");
+
+            // The gap is the top-right cell; the tile beside it slides into it.
+            Host.Key("Right");
+            Host.Key("Right");
+            Assert.Equal(2, Host.Do(() => Get<int>(screen, "selectedPiece")));
+            SliderPiece moving = Host.Do(() => puzzle.pieces[0, 2]);
+            Host.Key("a");
+            Assert.Same(moving, Host.Do(() => puzzle.pieces[0, 3]));
+            Assert.Null(Host.Do(() => puzzle.pieces[0, 2]));
+            Assert.Equal(3, Host.Do(() => Get<int>(screen, "selectedPiece")));
+            Assert.False(Host.Do(() => Get<bool>(screen, "puzzleFinished")));
+
+            // Every tile in its place but the one that fills the gap with the next move.
+            Host.Do(() =>
+            {
+                for (int row = 0; row < 4; row++)
+                    for (int column = 0; column < 4; column++)
+                        if (puzzle.pieces[row, column] != null)
+                            puzzle.pieces[row, column].image.CurrFrame = row * 4 + column;
+                puzzle.pieces[0, 3].image.CurrFrame = 2;
+            });
+            Host.WaitFrames(2);
+            Assert.False(Host.Do(() => Get<bool>(screen, "puzzleFinished")));
+            Host.Key("a");
+            Assert.True(Host.Until(() => Get<bool>(screen, "puzzleFinished"), 10));
+            Assert.True(Host.Until(() => Get<bool>(screen, "drawFinished"), 120));
+
+            Host.Key("BackSpace");
+            Assert.True(Host.WaitForActive("MainMenu"));
+        }
+
+        /// <summary>
+        /// Steers the jigsaw cursor to the target with the stick, slowing as it nears.
+        /// </summary>
+        static void DriveCursor(Screen screen, Vector2 target)
+        {
+            Sprite cursor = Get<Sprite>(screen, "cursor");
+            for (int attempt = 0; attempt < 10; attempt++)
+            {
+                Assert.True(Host.Until(() =>
+                {
+                    Vector2 distance = target - cursor.Position;
+                    bool there = distance.Length() < 2;
+                    Host.StickNow(there ? 0 : Axis(distance.X), there ? 0 : Axis(distance.Y));
+                    return there;
+                }, 900));
+                // The last push may still move it a little once read.
+                Host.WaitFrames(4);
+                if (Host.Do(() => Vector2.Distance(target, cursor.Position)) < 3)
+                    return;
+            }
+            Assert.Fail("The cursor did not settle on its target.");
+        }
+
+        /// <summary>
+        /// The stick value that moves the cursor about a quarter of the distance in a frame, past
+        /// MonoGame's dead zone of 0.24.
+        /// </summary>
+        static float Axis(float distance)
+        {
+            float part = MathHelper.Clamp(System.Math.Abs(distance) / 28f, 0, 1);
+            if (System.Math.Abs(distance) < 1)
+                return 0;
+            return System.Math.Sign(distance) * (0.245f + part * 0.755f);
+        }
+
+        [Theory]
+        [InlineData("JigsawPuzzle")]
+        [InlineData("JigsawPuzzle2")]
+        public void J09_AJigsawPieceIsCarriedWithThePadSnapsIntoPlaceAndTheSolvedPuzzleIsSeenAsSolved(string name)
+        {
+            Screen screen = OpenMiniGame(name, manager => name == "JigsawPuzzle" ? new JigsawPuzzleScreen(manager) : (Screen)new JigsawPuzzleScreen2(manager));
+            List<JigsawPiece> pieces = Get<JigsawPuzzle>(screen, "puzzle").pieces;
+            Vector2 loose = new Vector2(700, 400);
+            // Every piece in place but the first; two more lie on it, the one on top lowest.
+            Host.Do(() =>
+            {
+                foreach (JigsawPiece piece in pieces)
+                    piece.position = piece.finalPosition;
+                pieces[0].position = loose;
+                pieces[0].depth = 0.5f;
+                pieces[1].position = loose;
+                pieces[1].depth = 0.2f;
+            });
+
+            DriveCursor(screen, loose);
+            Host.Pad(GameHost.A);
+            Assert.Equal(1, Host.Do(() => Get<int>(screen, "selectedPiece")));
+            Host.Pad(GameHost.A);
+            Host.Do(() => { pieces[1].position = pieces[1].finalPosition; pieces[1].depth = 0.9f; });
+
+            // The first piece follows the cursor and stays where it is dropped.
+            Host.Pad(GameHost.A);
+            Assert.Equal(0, Host.Do(() => Get<int>(screen, "selectedPiece")));
+            Sprite cursor = Get<Sprite>(screen, "cursor");
+            Vector2 grab = Host.Do(() => pieces[0].position - cursor.Position);
+            DriveCursor(screen, loose + new Vector2(30, 20));
+            Assert.Equal(Host.Do(() => cursor.Position + grab), Host.Do(() => pieces[0].position));
+            Assert.True(Vector2.Distance(loose, Host.Do(() => pieces[0].position)) > 25);
+            Host.Pad(GameHost.A);
+            Assert.Equal(-1, Host.Do(() => Get<int>(screen, "selectedPiece")));
+            Assert.False(Host.Do(() => Get<bool>(screen, "gameWon")));
+
+            // Dropped near its place it snaps into it, and the puzzle is solved.
+            Host.Pad(GameHost.A);
+            grab = Host.Do(() => pieces[0].position - cursor.Position);
+            DriveCursor(screen, Host.Do(() => pieces[0].finalPosition) - grab + new Vector2(4, 0));
+            Host.Pad(GameHost.A);
+            Assert.Equal(Host.Do(() => pieces[0].finalPosition), Host.Do(() => pieces[0].position));
+            Assert.True(Host.Until(() => Get<bool>(screen, "gameWon"), 10));
+            Assert.True(Host.Until(() => Get<bool>(screen, "drawFinished"), 120));
+
+            Host.Pad(GameHost.Back);
+            Assert.True(Host.WaitForActive("MainMenu"));
+        }
+
+        /// <summary>
+        /// The fewest moves (cell, direction) that bring the mismatch board to its goal: the
+        /// left column all 2 and the right all 3. A piece moves into a neighbouring 1.
+        /// </summary>
+        static List<(int cell, MisMatchPuzzle.Direction direction)> SolveMisMatch(int[,] start)
+        {
+            string Key(int[] cells) => string.Join(",", cells);
+            int[] first = start.Cast<int>().ToArray();
+            var from = new Dictionary<string, (string, int, MisMatchPuzzle.Direction)> { [Key(first)] = (null, 0, 0) };
+            var queue = new Queue<int[]>();
+            queue.Enqueue(first);
+            var steps = new[] { (MisMatchPuzzle.Direction.Up, -1, 0), (MisMatchPuzzle.Direction.Down, 1, 0), (MisMatchPuzzle.Direction.Left, 0, -1), (MisMatchPuzzle.Direction.Right, 0, 1) };
+            while (queue.Count > 0)
+            {
+                int[] cells = queue.Dequeue();
+                if (new[] { 0, 5, 10, 15 }.All(c => cells[c] == 2) && new[] { 4, 9, 14, 19 }.All(c => cells[c] == 3))
+                {
+                    var moves = new List<(int, MisMatchPuzzle.Direction)>();
+                    for (string key = Key(cells); from[key].Item1 != null; key = from[key].Item1)
+                        moves.Insert(0, (from[key].Item2, from[key].Item3));
+                    return moves;
+                }
+                for (int cell = 0; cell < 20; cell++)
+                {
+                    if (cells[cell] < 2)
+                        continue;
+                    foreach (var (direction, rows, columns) in steps)
+                    {
+                        int row = cell / 5 + rows, column = cell % 5 + columns;
+                        if (row < 0 || row > 3 || column < 0 || column > 4 || cells[row * 5 + column] != 1)
+                            continue;
+                        int[] next = (int[])cells.Clone();
+                        next[row * 5 + column] = cells[cell];
+                        next[cell] = 1;
+                        if (from.ContainsKey(Key(next)))
+                            continue;
+                        from[Key(next)] = (Key(cells), cell, direction);
+                        queue.Enqueue(next);
+                    }
+                }
+            }
+            return null;
+        }
+
+        [Fact]
+        public void J10_AMisMatchPieceIsPickedMovedAndDroppedAndTheSwappedColumnsAreSeenAsSolved()
+        {
+            Screen screen = OpenMiniGame("MisMatch", manager => new MisMatchGameScreen(manager));
+            int[,] grid = Get<int[,]>(screen, "grid");
+
+            Host.Key("a");
+            Assert.True(Host.Do(() => Get<bool>(screen, "selected")));
+            Host.Key("Right");
+            Assert.Equal(11, Host.Do(() => Get<int>(screen, "selection")));
+            Assert.Equal(3, Host.Do(() => grid[2, 1]));
+            Assert.Equal(1, Host.Do(() => grid[2, 0]));
+            Host.Key("a");
+            Assert.False(Host.Do(() => Get<bool>(screen, "selected")));
+            // With nothing held the arrows move only the cursor.
+            Host.Key("Right");
+            Assert.Equal(12, Host.Do(() => Get<int>(screen, "selection")));
+            Assert.Equal(3, Host.Do(() => grid[2, 1]));
+            Assert.False(Host.Do(() => Get<bool>(screen, "gameWon")));
+
+            var moves = SolveMisMatch(Host.Do(() => (int[,])grid.Clone()));
+            Assert.NotNull(moves);
+            MisMatchPuzzle puzzle = Get<MisMatchPuzzle>(screen, "puzzle");
+            Host.Do(() =>
+            {
+                foreach (var (cell, direction) in moves)
+                    Assert.NotEqual(cell, puzzle.MovePiece(cell, direction));
+            });
+            Assert.True(Host.Until(() => Get<bool>(screen, "gameWon"), 10));
+            Assert.True(Host.Until(() => Get<bool>(screen, "drawGrayed"), 60));
+
+            Host.Pad(GameHost.Back);
+            Assert.True(Host.WaitForActive("MainMenu"));
+        }
+
+        [Fact]
+        public void J11_TheRaftCarriesItsLoadAcrossLosesWhenWheatIsOutnumberedAndWinsWithAllOnTheFarBank()
+        {
+            Screen screen = OpenMiniGame("Raft", manager => new RaftScreen(manager));
+            List<RaftObject> Objects(Screen raft) => Get<List<RaftObject>>(Get<RaftPuzzle>(raft, "puzzle"), "objects");
+            RaftObject wheat = Host.Do(() => Objects(screen).Single(o => o.location == 12));
+
+            for (int i = 0; i < 3; i++)
+                Host.Key("Right");
+            Assert.Equal(12, Host.Do(() => Get<int>(screen, "selected")));
+            Host.Key("a");
+            Assert.Equal(7, Host.Do(() => wheat.location));
+            Host.Key("x");
+            Assert.False(Host.Do(() => Get<bool>(screen, "lostRightBool")));
+            // It lands on the far bank; the near bank keeps three sheep to two wheat.
+            Assert.True(Host.Until(() => wheat.location == 4, 240));
+            Assert.True(Host.Until(() => Get<bool>(screen, "lostRightBool"), 10));
+            Assert.False(Host.Do(() => Get<bool>(screen, "gameWon")));
+
+            // A fresh board with all on the far bank but one sheep.
+            Host.Do(() =>
+            {
+                Host.Screens.ReplaceScreen("Raft", "Raft", new RaftScreen(Host.Screens));
+                Host.Screens.SwapScreen("Raft", "Raft");
+            });
+            Screen again = Host.Screen("Raft");
+            Assert.True(Host.WaitForActive("Raft"));
+            Host.Do(() =>
+            {
+                List<RaftObject> objects = Objects(again);
+                List<Vector2> spots = Get<List<Vector2>>(Get<RaftPuzzle>(again, "puzzle"), "spots");
+                foreach (int i in new[] { 0, 1, 3, 4, 5 })
+                {
+                    objects[i].location = i + 1;
+                    objects[i].Position = spots[i];
+                }
+            });
+            Sprite banner = Get<Sprite>(Get<YouWin>(again, "win"), "image");
+            Assert.Equal(Vector2.One, Host.Do(() => banner.Scale));
+            Host.Key("Right");
+            Assert.Equal(11, Host.Do(() => Get<int>(again, "selected")));
+            Host.Key("a");
+            Host.Key("x");
+            Assert.True(Host.Until(() => Get<bool>(again, "gameWon"), 240));
+            Assert.False(Host.Do(() => Get<bool>(again, "lostLeftBool") || Get<bool>(again, "lostRightBool")));
+            // The banner starts growing at the win.
+            Assert.True(Host.Until(() => banner.Scale.X > 1.05f, 60));
+
+            // The raft screen has no way back of its own.
+            Host.Do(() => Host.Screens.SwapScreen("Raft", "MainMenu"));
+            Assert.True(Host.WaitForActive("MainMenu"));
+        }
     }
 }
