@@ -254,7 +254,7 @@ namespace BibleGame.Tests
 
         // ---- The pad: SDL's virtual game controller.
 
-        public const int A = 0, B = 1, X = 2, Y = 3, Back = 4, StartButton = 6, LeftShoulder = 9;
+        public const int A = 0, B = 1, X = 2, Y = 3, Back = 4;
 
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         delegate int AttachVirtual(int type, int axes, int buttons, int hats);

@@ -563,5 +563,100 @@ namespace BibleGame.Tests
             Host.Do(() => Host.Screens.SwapScreen("Raft", "MainMenu"));
             Assert.True(Host.WaitForActive("MainMenu"));
         }
+
+        [Fact]
+        public void J12_InputManagerSeesAPressOnceAndRepeatsAHeldStickEverySixteenFrames()
+        {
+            // The options screen reads no stick, so it leaves the repeat timers to this test.
+            OpenFromMenu(1, "Options");
+            InputManager input = Host.Do(() => Host.Screens.Input);
+
+            var buttonTask = System.Threading.Tasks.Task.Run(() => Host.EveryFrame(() => input.ButtonPressed(PlayerIndex.One, Microsoft.Xna.Framework.Input.Buttons.B), 20));
+            Host.WaitFrames(2);
+            Host.HoldPad(GameHost.B, true);
+            Host.WaitFrames(8);
+            Host.HoldPad(GameHost.B, false);
+            Assert.Equal(1, buttonTask.Result.Count(pressed => pressed));
+
+            var keyTask = System.Threading.Tasks.Task.Run(() => Host.EveryFrame(() => (input.keyPressed(Microsoft.Xna.Framework.Input.Keys.Z), input.isHoldingKey(Microsoft.Xna.Framework.Input.Keys.Z), input.keyReleased(Microsoft.Xna.Framework.Input.Keys.Z)), 30));
+            Host.WaitFrames(2);
+            Host.HoldKey("z", true);
+            Host.WaitFrames(8);
+            Host.HoldKey("z", false);
+            var keys = keyTask.Result;
+            Assert.Equal(1, keys.Count(k => k.Item1));
+            Assert.Equal(1, keys.Count(k => k.Item3));
+            int down = keys.FindIndex(k => k.Item1);
+            Assert.False(keys[down].Item2);
+            Assert.True(keys[down + 1].Item2);
+
+            Host.Stick(1, 0);
+            var timed = Host.EveryFrame(() => (input.ThumbStickPositionX(PlayerIndex.One, false) > 0.9f, input.ThumbStickTimedRight(PlayerIndex.One, false)), 50);
+            Host.Stick(0, 0);
+            int held = timed.FindIndex(t => t.Item1);
+            var fired = Enumerable.Range(0, timed.Count).Where(i => timed[i].Item2).ToList();
+            // The first frame past 0.9 fires, then every 16th while held.
+            Assert.Equal(held, fired[0]);
+            Assert.Equal(Enumerable.Range(0, fired.Count).Select(i => held + 16 * i), fired);
+            Assert.True(fired.Count >= 2);
+
+            Host.Key("BackSpace");
+            Assert.True(Host.WaitForActive("MainMenu"));
+        }
+
+        [Fact]
+        public void J13_AnFPSCameraTurnsWithTheStickAndWalksAlongItsFacing()
+        {
+            InputManager input = Host.Do(() => Host.Screens.Input);
+            FPSCamera3D camera = Host.Do(() => new FPSCamera3D(new Microsoft.Xna.Framework.Graphics.Viewport(0, 0, 1280, 720), Vector3.Zero, new Vector3(0, 0, -10)));
+            float Angle(string name) => Host.Do(() => Get<float>(camera, name));
+
+            // Sideways turns: 90 frames at full right is about 90 degrees.
+            Host.Stick(1, 0);
+            Host.EveryFrame(() => { camera.HandleInput(input); return true; }, 90);
+            Host.Stick(0, 0);
+            Assert.InRange(Angle("rotationY"), 60, 95);
+            Assert.Equal(0, Angle("rotationX"));
+
+            // Forward is now sideways in the world, and level.
+            Host.HoldKey("Up", true);
+            Host.WaitFrames(3);
+            Host.EveryFrame(() => { camera.HandleInput(input); return true; }, 10);
+            Host.HoldKey("Up", false);
+            Vector3 position = Host.Do(() => camera.Position);
+            Assert.True(System.Math.Abs(position.X) > 5);
+            Assert.True(System.Math.Abs(position.X) > System.Math.Abs(position.Z) * 2);
+            Assert.Equal(0, position.Y, 3);
+
+            // Up and down looks up and down.
+            Host.Stick(0, -1);
+            Host.EveryFrame(() => { camera.HandleInput(input); return true; }, 10);
+            Host.Stick(0, 0);
+            Assert.True(Angle("rotationX") > 5);
+            Assert.Equal(Host.Do(() => camera.View), Host.Do(() => camera.View));
+        }
+
+        [Fact]
+        public void J99_ExitAsksFirstBGoesBackToTheMenuAndAEndsTheGame()
+        {
+            OpenFromMenu(2, "MainMenu");
+            Screen menu = Host.Screen("MainMenu");
+            Assert.True(Host.Do(() => Get<bool>(menu, "exitting")));
+            // While asking, the arrows do nothing.
+            Host.Key("Right");
+            Assert.Equal(2, Host.Do(() => Get<int>(menu, "selectedEntry")));
+            Host.Pad(GameHost.B);
+            Assert.False(Host.Do(() => Get<bool>(menu, "exitting")));
+            Assert.False(Host.Ended);
+
+            Host.Key("Return");
+            Assert.True(Host.Do(() => Get<bool>(menu, "exitting")));
+            Host.HoldPad(GameHost.A, true);
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!Host.Ended && clock.Elapsed < System.TimeSpan.FromSeconds(10))
+                System.Threading.Thread.Sleep(20);
+            Assert.True(Host.Ended);
+            Assert.Null(Host.Error);
+        }
     }
 }
