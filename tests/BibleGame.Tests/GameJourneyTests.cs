@@ -565,7 +565,7 @@ namespace BibleGame.Tests
         }
 
         [Fact]
-        public void J12_InputManagerSeesAPressOnceAndRepeatsAHeldStickEverySixteenFrames()
+        public async System.Threading.Tasks.Task J12_InputManagerSeesAPressOnceAndRepeatsAHeldStickEverySixteenFrames()
         {
             // The options screen reads no stick, so it leaves the repeat timers to this test.
             OpenFromMenu(1, "Options");
@@ -576,14 +576,14 @@ namespace BibleGame.Tests
             Host.HoldPad(GameHost.B, true);
             Host.WaitFrames(8);
             Host.HoldPad(GameHost.B, false);
-            Assert.Equal(1, buttonTask.Result.Count(pressed => pressed));
+            Assert.Equal(1, (await buttonTask).Count(pressed => pressed));
 
             var keyTask = System.Threading.Tasks.Task.Run(() => Host.EveryFrame(() => (input.keyPressed(Microsoft.Xna.Framework.Input.Keys.Z), input.isHoldingKey(Microsoft.Xna.Framework.Input.Keys.Z), input.keyReleased(Microsoft.Xna.Framework.Input.Keys.Z)), 30));
             Host.WaitFrames(2);
             Host.HoldKey("z", true);
             Host.WaitFrames(8);
             Host.HoldKey("z", false);
-            var keys = keyTask.Result;
+            var keys = await keyTask;
             Assert.Equal(1, keys.Count(k => k.Item1));
             Assert.Equal(1, keys.Count(k => k.Item3));
             int down = keys.FindIndex(k => k.Item1);
