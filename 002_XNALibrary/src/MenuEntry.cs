@@ -5,13 +5,13 @@ namespace XNALibrary
     /// </summary>
     public class MenuEntry
     {
-        public int Id { get; private set; }
+        int id;
 
         public string EntryText { get; set; }
 
         public MenuEntry(int id, string text)
         {
-            Id = id;
+            this.id = id;
             EntryText = text;
         }
     }

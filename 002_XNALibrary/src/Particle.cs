@@ -10,10 +10,10 @@ namespace XNALibrary
     public class Particle
     {
         bool alive;
+        Vector2 velocity;
+        float acceleration;
 
         public Vector2 position;
-        public Vector2 velocity;
-        public float acceleration;
         public Color color = Color.White;
         public float rotation;
         public float scaling = 1;

@@ -23,12 +23,12 @@ namespace XNALibrary
         Dictionary<string, Screen> screens = new Dictionary<string, Screen>();
         SpriteBatch spriteBatch;
         GraphicsDeviceManager graphics;
+        DeviceManager deviceManager;
         bool contentLoaded;
 
         public ContentManager Content { get; private set; }
         public InputManager Input { get; private set; }
         public AudioManager AudioManager { get; private set; }
-        public DeviceManager DeviceManager { get; private set; }
         public Player Player { get; private set; }
         public Text GameText { get; private set; }
 
@@ -45,7 +45,7 @@ namespace XNALibrary
         {
             Input = inputManager;
             AudioManager = audioManager;
-            DeviceManager = deviceManager;
+            this.deviceManager = deviceManager;
             Content = content;
             this.graphics = graphics;
             Player = new Player();
