@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using XNALibrary;
 using Xunit;
 
@@ -401,6 +402,13 @@ namespace BibleGame.Tests
                 pieces[1].depth = 0.2f;
             });
 
+            // The piece drawn on top is the one that A picks.
+            Assert.Equal(Color.Red, Host.Do(() =>
+            {
+                pieces[0].image.texture = Solid(pieces[0].image.texture, Color.Blue);
+                pieces[1].image.texture = Solid(pieces[1].image.texture, Color.Red);
+                return PixelDrawnAt(screen, loose);
+            }));
             DriveCursor(screen, loose);
             Host.Pad(GameHost.A);
             Assert.Equal(1, Host.Do(() => Get<int>(screen, "selectedPiece")));
@@ -430,6 +438,34 @@ namespace BibleGame.Tests
 
             Host.Pad(GameHost.Back);
             Assert.True(Host.WaitForActive("MainMenu"));
+        }
+
+        /// <summary>
+        /// A texture of the same size in one colour, so that what is drawn on top can be told.
+        /// </summary>
+        static Texture2D Solid(Texture2D like, Color color)
+        {
+            var texture = new Texture2D(like.GraphicsDevice, like.Width, like.Height);
+            texture.SetData(Enumerable.Repeat(color, like.Width * like.Height).ToArray());
+            return texture;
+        }
+
+        /// <summary>
+        /// Draws the screen as the screen manager does, into a target of the screen's size, and
+        /// reads one pixel.
+        /// </summary>
+        static Color PixelDrawnAt(Screen screen, Vector2 point)
+        {
+            GraphicsDevice device = Host.Screens.GraphicsDevice;
+            using (var target = new RenderTarget2D(device, ScreenManager.ScreenWidth, ScreenManager.ScreenHeight))
+            {
+                device.SetRenderTarget(target);
+                screen.Draw(Get<SpriteBatch>(Host.Screens, "spriteBatch"));
+                device.SetRenderTarget(null);
+                var pixel = new Color[1];
+                target.GetData(0, new Rectangle((int)point.X, (int)point.Y, 1, 1), pixel, 0, 1);
+                return pixel[0];
+            }
         }
 
         /// <summary>
