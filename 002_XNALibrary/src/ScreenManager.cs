@@ -22,8 +22,6 @@ namespace XNALibrary
 
         Dictionary<string, Screen> screens = new Dictionary<string, Screen>();
         SpriteBatch spriteBatch;
-        GraphicsDeviceManager graphics;
-        DeviceManager deviceManager;
         bool contentLoaded;
 
         public ContentManager Content { get; private set; }
@@ -45,9 +43,7 @@ namespace XNALibrary
         {
             Input = inputManager;
             AudioManager = audioManager;
-            this.deviceManager = deviceManager;
             Content = content;
-            this.graphics = graphics;
             Player = new Player();
         }
 

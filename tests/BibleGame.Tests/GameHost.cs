@@ -41,6 +41,8 @@ namespace BibleGame.Tests
         long frame;
         string window;
         IntPtr pad;
+        SetVirtualButton setButton;
+        SetVirtualAxis setAxis;
 
         public Game1 GameOne { get; private set; }
         public bool Ended { get; private set; }
@@ -187,12 +189,20 @@ namespace BibleGame.Tests
 
         public Screen Screen(string name)
         {
-            return Do(() => Field<Dictionary<string, Screen>>(Screens, "screens")[name]);
+            return Do(() => ScreenNow(name));
+        }
+
+        /// <summary>
+        /// The same, for code already on the game thread.
+        /// </summary>
+        public Screen ScreenNow(string name)
+        {
+            return Field<Dictionary<string, Screen>>(Screens, "screens")[name];
         }
 
         public bool WaitForActive(string name, int maxFrames = 600)
         {
-            return Until(() => Field<Dictionary<string, Screen>>(Screens, "screens")[name].CurrentScreenState == XNALibrary.Screen.ScreenState.Active, maxFrames);
+            return Until(() => ScreenNow(name).CurrentScreenState == XNALibrary.Screen.ScreenState.Active, maxFrames);
         }
 
         public static T Field<T>(object target, string name)
@@ -276,6 +286,8 @@ namespace BibleGame.Tests
         {
             int index = Sdl<AttachVirtual>("SDL_JoystickAttachVirtual")(1, 6, 21, 0);
             pad = Sdl<OpenJoystick>("SDL_JoystickOpen")(index);
+            setButton = Sdl<SetVirtualButton>("SDL_JoystickSetVirtualButton");
+            setAxis = Sdl<SetVirtualAxis>("SDL_JoystickSetVirtualAxis");
         }
 
         /// <summary>
@@ -299,7 +311,7 @@ namespace BibleGame.Tests
         /// </summary>
         public void HoldPadNow(int button, bool down)
         {
-            Sdl<SetVirtualButton>("SDL_JoystickSetVirtualButton")(pad, button, (byte)(down ? 1 : 0));
+            setButton(pad, button, (byte)(down ? 1 : 0));
         }
 
         /// <summary>
@@ -315,7 +327,6 @@ namespace BibleGame.Tests
         /// </summary>
         public void StickNow(float x, float y)
         {
-            var setAxis = Sdl<SetVirtualAxis>("SDL_JoystickSetVirtualAxis");
             setAxis(pad, 0, (short)(x * 32767));
             setAxis(pad, 1, (short)(y * 32767));
         }

@@ -285,7 +285,7 @@ namespace BibleGame.Tests
 
                 Host.Key("a");
                 string[] games = { "Goliath", "MisMatch", "JigsawPuzzle", "SliderPuzzle", "JigsawPuzzle2", "SliderPuzzle2" };
-                Assert.True(Host.Until(() => games.Any(name => Host.Screens != null && Get<Dictionary<string, Screen>>(Host.Screens, "screens")[name].CurrentScreenState == Screen.ScreenState.Active), 300));
+                Assert.True(Host.Until(() => games.Any(name => Host.ScreenNow(name).CurrentScreenState == Screen.ScreenState.Active), 300));
                 Host.Pad(GameHost.Back);
                 Assert.True(Host.WaitForActive("MainMenu"));
             }
