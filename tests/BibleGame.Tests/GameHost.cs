@@ -140,43 +140,52 @@ namespace BibleGame.Tests
         }
 
         /// <summary>
-        /// Waits until the condition, read on the game thread, is true; false if it never is
-        /// within the frames given.
+        /// Waits until the condition, tested on the game thread after each frame's input is read,
+        /// is true; false if it never is within the frames given.
         /// </summary>
         public bool Until(Func<bool> condition, int maxFrames)
         {
-            long last = Do(() => frame) + maxFrames;
-            while (true)
-            {
-                if (Do(condition))
-                    return true;
-                if (Do(() => frame) > last)
-                    return false;
-                Thread.Sleep(5);
-            }
+            List<bool> results = EveryFrame(condition, maxFrames, met => met);
+            return results[results.Count - 1];
         }
 
         /// <summary>
         /// Calls the function once a frame, after the input of that frame is read, for the
-        /// frames given, and returns what it gave each time.
+        /// frames given or until a result ends it, and returns what it gave each time.
         /// </summary>
-        public List<T> EveryFrame<T>(Func<T> function, int frames)
+        public List<T> EveryFrame<T>(Func<T> function, int frames, Func<T, bool> ends = null)
         {
             var results = new List<T>();
+            Exception error = null;
             var done = new ManualResetEventSlim();
             Action probe = null;
             probe = () =>
             {
-                results.Add(function());
-                if (results.Count == frames)
+                try
+                {
+                    results.Add(function());
+                }
+                catch (Exception e)
+                {
+                    error = e;
+                }
+                if (error != null || results.Count == frames || (ends != null && ends(results[results.Count - 1])))
                 {
                     everyFrame.Remove(probe);
                     done.Set();
                 }
             };
             Do(() => everyFrame.Add(probe));
-            if (!done.Wait(TimeSpan.FromSeconds(60)))
-                throw new TimeoutException("The probe did not finish.");
+            var clock = Stopwatch.StartNew();
+            while (!done.Wait(50))
+            {
+                if (Ended)
+                    throw new InvalidOperationException("The game has ended.", Error);
+                if (clock.Elapsed > TimeSpan.FromSeconds(60 + frames / 20))
+                    throw new TimeoutException("The probe did not finish.");
+            }
+            if (error != null)
+                throw new InvalidOperationException("Failed on the game thread.", error);
             return results;
         }
 
