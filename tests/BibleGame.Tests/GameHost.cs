@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
+using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
 using XNALibrary;
 
@@ -149,11 +150,17 @@ namespace BibleGame.Tests
             return results[results.Count - 1];
         }
 
-        /// <summary>
-        /// Calls the function once a frame, after the input of that frame is read, for the
-        /// frames given or until a result ends it, and returns what it gave each time.
-        /// </summary>
         public List<T> EveryFrame<T>(Func<T> function, int frames, Func<T, bool> ends = null)
+        {
+            return EveryFrameFromNow(function, frames, ends).GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// Calls the function once a frame from the next frame on, after the input of that frame
+        /// is read, for the frames given or until a result ends it; the task gives what it gave
+        /// each time.
+        /// </summary>
+        public Task<List<T>> EveryFrameFromNow<T>(Func<T> function, int frames, Func<T, bool> ends = null)
         {
             var results = new List<T>();
             Exception error = null;
@@ -176,17 +183,20 @@ namespace BibleGame.Tests
                 }
             };
             Do(() => everyFrame.Add(probe));
-            var clock = Stopwatch.StartNew();
-            while (!done.Wait(50))
+            return Task.Run(() =>
             {
-                if (Ended)
-                    throw new InvalidOperationException("The game has ended.", Error);
-                if (clock.Elapsed > TimeSpan.FromSeconds(60 + frames / 20))
-                    throw new TimeoutException("The probe did not finish.");
-            }
-            if (error != null)
-                throw new InvalidOperationException("Failed on the game thread.", error);
-            return results;
+                var clock = Stopwatch.StartNew();
+                while (!done.Wait(50))
+                {
+                    if (Ended)
+                        throw new InvalidOperationException("The game has ended.", Error);
+                    if (clock.Elapsed > TimeSpan.FromSeconds(60 + frames / 20))
+                        throw new TimeoutException("The probe did not finish.");
+                }
+                if (error != null)
+                    throw new InvalidOperationException("Failed on the game thread.", error);
+                return results;
+            });
         }
 
         // ---- The screens, read the way ScreenManager holds them.

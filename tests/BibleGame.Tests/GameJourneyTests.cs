@@ -607,14 +607,14 @@ namespace BibleGame.Tests
             OpenFromMenu(1, "Options");
             InputManager input = Host.Do(() => Host.Screens.Input);
 
-            var buttonTask = System.Threading.Tasks.Task.Run(() => Host.EveryFrame(() => input.ButtonPressed(PlayerIndex.One, Microsoft.Xna.Framework.Input.Buttons.B), 20));
+            var buttonTask = Host.EveryFrameFromNow(() => input.ButtonPressed(PlayerIndex.One, Microsoft.Xna.Framework.Input.Buttons.B), 20);
             Host.WaitFrames(2);
             Host.HoldPad(GameHost.B, true);
             Host.WaitFrames(8);
             Host.HoldPad(GameHost.B, false);
             Assert.Equal(1, (await buttonTask).Count(pressed => pressed));
 
-            var keyTask = System.Threading.Tasks.Task.Run(() => Host.EveryFrame(() => (input.keyPressed(Microsoft.Xna.Framework.Input.Keys.Z), input.isHoldingKey(Microsoft.Xna.Framework.Input.Keys.Z), input.keyReleased(Microsoft.Xna.Framework.Input.Keys.Z)), 30));
+            var keyTask = Host.EveryFrameFromNow(() => (input.keyPressed(Microsoft.Xna.Framework.Input.Keys.Z), input.isHoldingKey(Microsoft.Xna.Framework.Input.Keys.Z), input.keyReleased(Microsoft.Xna.Framework.Input.Keys.Z)), 30);
             Host.WaitFrames(2);
             Host.HoldKey("z", true);
             Host.WaitFrames(8);
