@@ -115,17 +115,26 @@ namespace BibleGame.Tests
                 catch (Exception e) { error = e; }
                 done.Set();
             });
+            WaitDone(done, () => error, TimeSpan.FromSeconds(60), "The game thread did not answer.");
+            return result;
+        }
+
+        /// <summary>
+        /// Waits for work handed to the game thread; throws if the game ends first, if it takes
+        /// longer than the limit, or with the error the work met there.
+        /// </summary>
+        void WaitDone(ManualResetEventSlim done, Func<Exception> error, TimeSpan limit, string timeoutMessage)
+        {
             var clock = Stopwatch.StartNew();
             while (!done.Wait(50))
             {
                 if (Ended)
                     throw new InvalidOperationException("The game has ended.", Error);
-                if (clock.Elapsed > TimeSpan.FromSeconds(60))
-                    throw new TimeoutException("The game thread did not answer.");
+                if (clock.Elapsed > limit)
+                    throw new TimeoutException(timeoutMessage);
             }
-            if (error != null)
-                throw new InvalidOperationException("Failed on the game thread.", error);
-            return result;
+            if (error() != null)
+                throw new InvalidOperationException("Failed on the game thread.", error());
         }
 
         public void Do(Action action)
@@ -185,16 +194,7 @@ namespace BibleGame.Tests
             Do(() => everyFrame.Add(probe));
             return Task.Run(() =>
             {
-                var clock = Stopwatch.StartNew();
-                while (!done.Wait(50))
-                {
-                    if (Ended)
-                        throw new InvalidOperationException("The game has ended.", Error);
-                    if (clock.Elapsed > TimeSpan.FromSeconds(60 + frames / 20))
-                        throw new TimeoutException("The probe did not finish.");
-                }
-                if (error != null)
-                    throw new InvalidOperationException("Failed on the game thread.", error);
+                WaitDone(done, () => error, TimeSpan.FromSeconds(60 + frames / 20), "The probe did not finish.");
                 return results;
             });
         }
