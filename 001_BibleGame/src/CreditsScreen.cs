@@ -207,7 +207,7 @@ namespace BibleGame
 
             // This copy of the press-back image sits at the top-right of the safe area and is
             // clipped by the same mask as the credits.
-            pressBack.Draw(spriteBatch, new Vector2(base.ScreenManager.SafeArea.Right - pressBack.Origin.X, base.ScreenManager.SafeArea.Top - pressBack.Origin.Y),
+            pressBack.Draw(spriteBatch, new Vector2(base.ScreenManager.SafeArea.Right - pressBack.Origin.X, base.ScreenManager.SafeArea.Top + pressBack.Origin.Y),
                 new Color(Color.White, TransitionAlpha));
             
             spriteBatch.End(); // End completey masked spriteBatch call
@@ -215,9 +215,10 @@ namespace BibleGame
             // clipped.
             screenManager.GraphicsDevice.RenderState.StencilEnable = false;
 
-            // The spit effect runs inside this batch. The shader's movement input grows by 0.4
-            // every draw and is never reset.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+            // The spit effect runs inside this batch; Immediate sort mode draws the spit while the
+            // effect's pass is applied. The shader's movement input grows by 0.4 every draw and is
+            // never reset.
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
             spitEffect.Parameters["movement"].SetValue(spitMovement);
             spitEffect.Begin();
             spitEffect.CurrentTechnique.Passes[0].Begin();

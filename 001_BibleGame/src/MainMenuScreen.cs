@@ -233,10 +233,10 @@ namespace BibleGame
             else
             {
                 //Exit
-                if (screenManager.Input.ButtonPressed(screenManager.Player.Index, Buttons.A)) screenManager.Game.Exit();
+                if (screenManager.Input.ButtonPressed(screenManager.Player.Index, Buttons.A) || screenManager.Input.keyPressed(Keys.A)) screenManager.Game.Exit();
                 // B clears the flag in the same frame, so the selection switch below sees exitting
                 // false.
-                if (screenManager.Input.ButtonPressed(screenManager.Player.Index, Buttons.B)) exitting = false;
+                if (screenManager.Input.ButtonPressed(screenManager.Player.Index, Buttons.B) || screenManager.Input.keyPressed(Keys.B)) exitting = false;
             }
 
             //If entered

@@ -115,7 +115,7 @@ namespace BibleGame
 
             spriteBatch.Begin();
             if(lostLeftBool)
-                lossLeft.Draw(spriteBatch, Color.White);
+                lossLeft.Draw(spriteBatch, new Color(Color.White, TransitionAlpha));
             if (lostRightBool)
                 lossRight.Draw(spriteBatch, new Color(Color.White, TransitionAlpha));
             if (gameWon)

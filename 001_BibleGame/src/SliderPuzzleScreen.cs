@@ -69,8 +69,8 @@ namespace BibleGame
             pressBack.LoadContent(screenManager.Content, "Slider Puzzle\\PressBack");
             finishedGlow.LoadContent(screenManager.Content, "Slider Puzzle\\FinishedPuzzleGlow");
 
-            // Starting layout of the 16 tiles; the two zeros mean tile 0 appears twice and 3
-            // never, since the top-right slot is blank.
+            // Starting layout of the 16 tiles; the top-right slot is blank, so its 0 is never read
+            // and the other fifteen slots hold every tile but 3, the one that belongs there.
             int[,] ordering = { { 4, 7, 13, 0 },
                                 { 1, 8, 2, 6 },
                                 { 9, 0, 10, 14 },
@@ -119,7 +119,7 @@ namespace BibleGame
 
                     // The click sound is only started if not already playing, so rapid presses do
                     // not stack it.
-                    if ( screenManager.Input.keyPressed( Keys.A ) || screenManager.Input.ButtonPressed( screenManager.Player.Index, Buttons.Start ) ) {
+                    if ( screenManager.Input.keyPressed( Keys.A ) || screenManager.Input.ButtonPressed( screenManager.Player.Index, Buttons.A ) ) {
                         if ( !screenManager.AudioManager.IsSoundPlaying( "Click" ) )
                             screenManager.AudioManager.PlaySound( "Click" );
                         // MovePiece returns the new selection, so the glow follows the tile after

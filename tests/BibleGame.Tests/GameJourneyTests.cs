@@ -76,6 +76,14 @@ namespace BibleGame.Tests
             Screen oldCredits = Host.Screen("Credits");
             OpenFromMenu(4, "Credits");
             Assert.NotSame(oldCredits, Host.Screen("Credits"));
+            // The spit is drawn with its own pixel shader: a frame switches to it and back.
+            Assert.Equal(2, Host.Do(() =>
+            {
+                GraphicsDevice device = Host.Screens.GraphicsDevice;
+                long before = device.Metrics.PixelShaderCount;
+                Host.ScreenNow("Credits").Draw(Get<SpriteBatch>(Host.Screens, "spriteBatch"));
+                return device.Metrics.PixelShaderCount - before;
+            }));
             Host.Key("Escape");
             Assert.True(Host.WaitForActive("MainMenu"));
         }
