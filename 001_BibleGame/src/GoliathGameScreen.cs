@@ -217,7 +217,7 @@ namespace BibleGame
             }
             goliath.Update(gameTime);
             // Frame 2 of the giant's animation is the frame that starts the screen shake.
-            if ((int)goliath.CurrFrame == 2)
+            if (goliath.CurrFrame == 2)
                 shakeScreen = true;
         }
 
@@ -253,7 +253,7 @@ namespace BibleGame
                 shakeTimer += (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                 GamePad.SetVibration(screenManager.Player.Index, 1, 1);
-                if (!screenManager.AudioManager.IsSoundPlaying("Goliath") && (int)goliath.CurrFrame == 2)
+                if (!screenManager.AudioManager.IsSoundPlaying("Goliath") && goliath.CurrFrame == 2)
                     screenManager.AudioManager.PlaySound("Goliath");
             }
             else

@@ -190,7 +190,7 @@ namespace BibleGame
             // The flag ensures the win clip starts only once.
             if(gameWon && !hasFlashed) { finishedGlow.Play(1); hasFlashed = true; }
             // The full picture is shown from glow frame 4 onward, under the flash.
-            if (gameWon && (int)finishedGlow.CurrFrame == 4) drawFinished = true;
+            if (gameWon && finishedGlow.CurrFrame == 4) drawFinished = true;
             finishedGlow.Update(gameTime);
             HandleInput();
             base.Update(gameTime);
@@ -208,7 +208,7 @@ namespace BibleGame
             cursor.Draw(spriteBatch, new Color(Color.White, TransitionAlpha));
             finishedGlow.Draw(spriteBatch, new Color(Color.White, TransitionAlpha));
             if(drawFinished) finishedSprite.Draw(spriteBatch, new Color(Color.White, TransitionAlpha));
-            PressBack.Draw(spriteBatch, new Vector2(ScreenManager.SafeArea.Right - PressBack.Origin.X - 0, ScreenManager.SafeArea.Bottom - PressBack.Origin.Y - 0),
+            PressBack.Draw(spriteBatch, new Vector2(ScreenManager.SafeArea.Right - PressBack.Origin.X, ScreenManager.SafeArea.Bottom - PressBack.Origin.Y),
                new Color(Color.White, TransitionAlpha));
             spriteBatch.End();
             base.Draw(spriteBatch);

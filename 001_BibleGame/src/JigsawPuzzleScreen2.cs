@@ -201,7 +201,7 @@ namespace BibleGame
             if(gameWon && !hasFlashed) { finishedGlow.Play(1); hasFlashed = true; }
             // The finished picture appears once the glow clip reaches frame 4, so it shows behind
             // the flash rather than before it.
-            if (gameWon && (int)finishedGlow.CurrFrame == 4) drawFinished = true;
+            if (gameWon && finishedGlow.CurrFrame == 4) drawFinished = true;
             finishedGlow.Update(gameTime);
             // Input is handled after the animation updates, so a move takes effect on the next
             // draw's piece position.
@@ -223,7 +223,7 @@ namespace BibleGame
             if(drawFinished) finishedSprite.Draw(spriteBatch, new Color(Color.White, TransitionAlpha));
             // The prompt is anchored to the bottom-right corner of the safe area, pulled in by its
             // own origin.
-            PressBack.Draw(spriteBatch, new Vector2(ScreenManager.SafeArea.Right - PressBack.Origin.X - 0, ScreenManager.SafeArea.Bottom - PressBack.Origin.Y - 0),
+            PressBack.Draw(spriteBatch, new Vector2(ScreenManager.SafeArea.Right - PressBack.Origin.X, ScreenManager.SafeArea.Bottom - PressBack.Origin.Y),
                new Color(Color.White, TransitionAlpha));
             spriteBatch.End();
             base.Draw(spriteBatch);

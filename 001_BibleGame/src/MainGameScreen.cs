@@ -626,7 +626,7 @@ namespace BibleGame
                         new Color(Color.White, TransitionAlpha));
 
                 PressBack.Draw(spriteBatch,
-                    new Vector2(ScreenManager.SafeArea.Right - (float)PressBack.Origin.X,
+                    new Vector2(ScreenManager.SafeArea.Right - PressBack.Origin.X,
                             (ScreenManager.ScreenCenter.Y + 240) * scrollEffect),
                             new Color(Color.White, TransitionAlpha));
 

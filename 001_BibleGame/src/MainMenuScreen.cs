@@ -305,7 +305,7 @@ namespace BibleGame
         {
             // Uses the same stop test as UpdateDonkey, so the fly only appears once the donkey has
             // stopped.
-            if (donkey.Position.X > 470 && (int)donkey.CurrFrame == 0)
+            if (donkey.Position.X > 470 && donkey.CurrFrame == 0)
             {
                 if (flyColor.A < 255) flyColor.A += 5;
 
@@ -343,7 +343,7 @@ namespace BibleGame
         public void UpdateDonkey(GameTime gameTime)
         {
             // Requires frame 0 as well as position, so the donkey always stops in the same pose.
-            if (donkey.Position.X > 470 && (int)donkey.CurrFrame == 0) 
+            if (donkey.Position.X > 470 && donkey.CurrFrame == 0) 
             {
                 screenManager.AudioManager.StopSound("Donkey");
             }
@@ -358,7 +358,7 @@ namespace BibleGame
 
                 // Frames 0 and 6 are the hoof-down frames. The check on IsSoundPlaying stops the
                 // click from restarting every frame.
-                if ((int)donkey.CurrFrame == 0 || (int)donkey.CurrFrame == 6)
+                if (donkey.CurrFrame == 0 || donkey.CurrFrame == 6)
                 {
                     if (!screenManager.AudioManager.IsSoundPlaying("Click"))
                         screenManager.AudioManager.PlaySound("Click");

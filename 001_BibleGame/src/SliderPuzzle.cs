@@ -124,7 +124,7 @@ namespace BibleGame
                 {
                     if (pieces[y, x] == null)
                         continue;
-                    if ((int)pieces[y, x].image.CurrFrame != finishedArray[y, x])
+                    if (pieces[y, x].image.CurrFrame != finishedArray[y, x])
                         return false;
 
                 }

@@ -199,8 +199,8 @@ namespace BibleGame
                 finishedGlow.Draw( spriteBatch, new Vector2( 339, 409 ), new Color( Color.White, TransitionAlpha ) );
 
             pressBack.Draw(spriteBatch,
-                   new Vector2(ScreenManager.SafeArea.Right - (float)pressBack.Origin.X,
-                           ScreenManager.SafeArea.Bottom - (float)pressBack.Origin.Y),
+                   new Vector2(ScreenManager.SafeArea.Right - pressBack.Origin.X,
+                           ScreenManager.SafeArea.Bottom - pressBack.Origin.Y),
                            new Color(Color.White, TransitionAlpha));
 
             spriteBatch.End();

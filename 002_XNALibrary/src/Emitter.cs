@@ -55,7 +55,7 @@ namespace XNALibrary
             //set the amount of particles that are created
             for (int i = 0; i < 1000; i++)
             {
-                float angle = (float)rand.Next(360);
+                float angle = rand.Next(360);
                 // Particles start where the emitter is at load time; Update repositions each one
                 // when it is reused.
                 particles.Add(new Particle(position, 5.5f, 0, angle, 1));
