@@ -175,7 +175,7 @@ namespace BibleGame
 
             // Anchors the prompt's origin to the bottom-right of the safe area so it stays visible
             // on TVs that crop the edges.
-            PressBack.Draw(spriteBatch, new Vector2(base.ScreenManager.SafeArea.Right - PressBack.Origin.X, base.ScreenManager.SafeArea.Bottom - PressBack.Origin.Y),
+            PressBack.Draw(spriteBatch, new Vector2(ScreenManager.SafeArea.Right - PressBack.Origin.X, ScreenManager.SafeArea.Bottom - PressBack.Origin.Y),
                  new Color(Color.White, TransitionAlpha));
 
             spriteBatch.End();

@@ -207,7 +207,7 @@ namespace BibleGame
 
             // This copy of the press-back image sits at the top-right of the safe area and is
             // clipped by the same mask as the credits.
-            pressBack.Draw(spriteBatch, new Vector2(base.ScreenManager.SafeArea.Right - pressBack.Origin.X, base.ScreenManager.SafeArea.Top + pressBack.Origin.Y),
+            pressBack.Draw(spriteBatch, new Vector2(ScreenManager.SafeArea.Right - pressBack.Origin.X, ScreenManager.SafeArea.Top + pressBack.Origin.Y),
                 new Color(Color.White, TransitionAlpha));
             
             spriteBatch.End(); // End completey masked spriteBatch call
@@ -235,7 +235,7 @@ namespace BibleGame
             // Second press-back image at the bottom-left of the safe area, drawn last and
             // unmasked.
             spriteBatch.Begin();
-            pressBack.Draw(spriteBatch, new Vector2(base.ScreenManager.SafeArea.Left + pressBack.Origin.X, base.ScreenManager.SafeArea.Bottom - pressBack.Origin.Y),
+            pressBack.Draw(spriteBatch, new Vector2(ScreenManager.SafeArea.Left + pressBack.Origin.X, ScreenManager.SafeArea.Bottom - pressBack.Origin.Y),
                 new Color(Color.White, TransitionAlpha));
             spriteBatch.End();
         }

@@ -154,7 +154,7 @@ namespace BibleGame
             HandleInput();
 
 
-            cursor.SetPositionX(MathHelper.Clamp(cursor.Position.X, base.ScreenManager.SafeArea.Left, base.ScreenManager.SafeArea.Right));
+            cursor.SetPositionX(MathHelper.Clamp(cursor.Position.X, ScreenManager.SafeArea.Left, ScreenManager.SafeArea.Right));
 
             base.Update(gameTime);
         }
@@ -232,9 +232,9 @@ namespace BibleGame
 
                 // Origin.X is used as half the sprite width, so the giant turns around once either
                 // edge of his body leaves the safe area.
-                if (goliath.Position.X - goliath.Origin.X < base.ScreenManager.SafeArea.Left)
+                if (goliath.Position.X - goliath.Origin.X < ScreenManager.SafeArea.Left)
                     goliathMovingLeft = false;
-                if (goliath.Position.X + goliath.Origin.X > base.ScreenManager.SafeArea.Right)
+                if (goliath.Position.X + goliath.Origin.X > ScreenManager.SafeArea.Right)
                     goliathMovingLeft = true;
 
                 // The hit point sits 130 px above the giant's centre and stops following him once

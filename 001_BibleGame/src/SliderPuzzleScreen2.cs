@@ -167,7 +167,7 @@ namespace BibleGame
 
             // Origin is subtracted so the prompt sits inside the bottom-right corner of the safe
             // area.
-            pressBack.Draw(spriteBatch, new Vector2(base.ScreenManager.SafeArea.Right - pressBack.Origin.X, base.ScreenManager.SafeArea.Bottom - pressBack.Origin.Y), new Color(Color.White, TransitionAlpha));
+            pressBack.Draw(spriteBatch, new Vector2(ScreenManager.SafeArea.Right - pressBack.Origin.X, ScreenManager.SafeArea.Bottom - pressBack.Origin.Y), new Color(Color.White, TransitionAlpha));
 
             spriteBatch.End();
 

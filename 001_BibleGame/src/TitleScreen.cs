@@ -30,7 +30,7 @@ namespace BibleGame
             // The sun starts at the top of the screen and sinks in UpdateSun.
             sun.Position = new Vector2(600, 0);
             pressA = new Sprite();
-            camels = new XNALibrary.Sprite();
+            camels = new Sprite();
             this.skyColor = Color.White;
         }
 
