@@ -71,8 +71,8 @@ namespace BibleGame
 
             fly = new Sprite();
             fly.Scale = new Vector2(.75f, .75f);
-            // The start equals flyPoints[0] plus the same (-30, 44) offset UpdateFly adds to every
-            // target, so the first target is reached at once.
+            // The start is flyPoints[0] moved by (-60, 64), about 36 pixels from the first target,
+            // which UpdateFly offsets by (-30, 44).
             fly.Position = new Vector2(609, 224) + new Vector2(-60, 64);
 
             tracks = new Sprite();
