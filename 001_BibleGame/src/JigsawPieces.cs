@@ -70,8 +70,8 @@ namespace BibleGame
                                             this.piecesSprite.FrameHeight,
                                             this.piecesSprite.FrameNum,
                                             this.piecesSprite.FPS);
-                float doesMove = (float)rand.NextDouble();
-                pieces.Add(new JigsawPiece(temp, startingPositions[i], finalPositions[i], doesMove, 0f));
+                float depth = (float)rand.NextDouble();
+                pieces.Add(new JigsawPiece(temp, startingPositions[i], finalPositions[i], depth, 0f));
             }
         }
         public void LoadContent(ContentManager content, string piecesSpriteName)

@@ -508,36 +508,36 @@ namespace BibleGame
                             ScreenManager.ScreenWidth, ScreenManager.ScreenHeight),
                             new Color(Color.White, TransitionAlpha));
 
-            int num;
+            int questionCount;
 
             if ( Guide.IsTrialMode ) {
-                num = 7;
+                questionCount = 7;
             }
             else {
-                num = 25;
+                questionCount = 25;
             }
 
             // Everything, including the animals, is hidden once the question count reaches the
             // limit, so nothing is drawn in the frame before the score screen takes over.
-            if (Game1.questionsRight + Game1.questionsWrong < num)
+            if (Game1.questionsRight + Game1.questionsWrong < questionCount)
             {
                 screenManager.GameText.Draw(question,
                         new Vector2(ScreenManager.ScreenCenter.X,
                         220 * scrollEffect),
                         Color.White);
 
-                // Despite its name this holds the text size; half its width is added so the
-                // centred text starts at x 230, just right of the button icon at 200.
-                Vector2 height = screenManager.GameText.Measure(answer1);
+                // Half the text's width is added so the centred text starts at x 230, just right of
+                // the button icon at 200.
+                Vector2 textSize = screenManager.GameText.Measure(answer1);
 
                 if (chosen == 0)
                     screenManager.GameText.Draw(answer1,
-                       new Vector2((230 + height.X / 2) * scrollEffect,
+                       new Vector2((230 + textSize.X / 2) * scrollEffect,
                            ScreenManager.ScreenCenter.Y + 60),
                        Color.Black);
                 else
                     screenManager.GameText.Draw(answer1,
-                       new Vector2((230 + height.X / 2) * scrollEffect,
+                       new Vector2((230 + textSize.X / 2) * scrollEffect,
                            ScreenManager.ScreenCenter.Y + 60),
                        Color.White);
 
@@ -545,16 +545,16 @@ namespace BibleGame
                     ScreenManager.ScreenCenter.Y + 60),
                     new Color(Color.White, TransitionAlpha));
 
-                height = screenManager.GameText.Measure(answer2);
+                textSize = screenManager.GameText.Measure(answer2);
 
                 if (chosen == 1)
                     screenManager.GameText.Draw(answer2,
-                        new Vector2((230 + height.X / 2) * scrollEffect,
+                        new Vector2((230 + textSize.X / 2) * scrollEffect,
                             ScreenManager.ScreenCenter.Y + 105),
                         Color.Black);
                 else
                     screenManager.GameText.Draw(answer2,
-                       new Vector2((230 + height.X / 2) * scrollEffect,
+                       new Vector2((230 + textSize.X / 2) * scrollEffect,
                            ScreenManager.ScreenCenter.Y + 105),
                        Color.White);
 
@@ -562,16 +562,16 @@ namespace BibleGame
                     ScreenManager.ScreenCenter.Y + 105),
                     new Color(Color.White, TransitionAlpha));
 
-                height = screenManager.GameText.Measure(answer3);
+                textSize = screenManager.GameText.Measure(answer3);
 
                 if (chosen == 2)
                     screenManager.GameText.Draw(answer3,
-                        new Vector2((230 + height.X / 2) * scrollEffect,
+                        new Vector2((230 + textSize.X / 2) * scrollEffect,
                             ScreenManager.ScreenCenter.Y + 150),
                         Color.Black);
                 else
                     screenManager.GameText.Draw(answer3,
-                       new Vector2((230 + height.X / 2) * scrollEffect,
+                       new Vector2((230 + textSize.X / 2) * scrollEffect,
                            ScreenManager.ScreenCenter.Y + 150),
                        Color.White);
 

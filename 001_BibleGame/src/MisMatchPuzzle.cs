@@ -35,14 +35,11 @@ namespace BibleGame
                 {
                     if (grid[i, j] == 2)
                     {
-                        MisMatchPiece mptemp = new MisMatchPiece(true, j, i);
-                        pieces.Add(mptemp);
+                        pieces.Add(new MisMatchPiece(true, j, i));
                     }
                     if (grid[i, j] == 3)
                     {
-                        MisMatchPiece mptemp = new MisMatchPiece(false, j, i);
-
-                        pieces.Add(mptemp);
+                        pieces.Add(new MisMatchPiece(false, j, i));
                     }
 
                 }
@@ -82,7 +79,7 @@ namespace BibleGame
                     if (pieces[i].locX == x && pieces[i].locY == y)
                         selectedPiece = i;
                 }
-                int index;
+                int pieceValue;
                 if (dir == Direction.Right)
                 {
                     // A piece only slides into a cell holding 1; any other value blocks the move.
@@ -90,8 +87,8 @@ namespace BibleGame
                     {
                         // Copy the piece's own value (2 or 3) into the target so its colour moves
                         // with it, then leave 1 behind.
-                        index = grid[pieces[selectedPiece].locY, pieces[selectedPiece].locX];
-                        grid[pieces[selectedPiece].locY, pieces[selectedPiece].locX + 1] = index;
+                        pieceValue = grid[pieces[selectedPiece].locY, pieces[selectedPiece].locX];
+                        grid[pieces[selectedPiece].locY, pieces[selectedPiece].locX + 1] = pieceValue;
                         grid[pieces[selectedPiece].locY, pieces[selectedPiece].locX] = 1;
                         pieces[selectedPiece].locX++;
                         return selection + 1;
@@ -102,8 +99,8 @@ namespace BibleGame
                 {
                     if (grid[pieces[selectedPiece].locY, pieces[selectedPiece].locX - 1] == 1)
                     {
-                        index = grid[pieces[selectedPiece].locY, pieces[selectedPiece].locX];
-                        grid[pieces[selectedPiece].locY, pieces[selectedPiece].locX - 1] = index;
+                        pieceValue = grid[pieces[selectedPiece].locY, pieces[selectedPiece].locX];
+                        grid[pieces[selectedPiece].locY, pieces[selectedPiece].locX - 1] = pieceValue;
                         grid[pieces[selectedPiece].locY, pieces[selectedPiece].locX] = 1;
                         pieces[selectedPiece].locX--;
                         return selection - 1;
@@ -114,8 +111,8 @@ namespace BibleGame
                 {
                     if (grid[pieces[selectedPiece].locY-1, pieces[selectedPiece].locX] == 1)
                     {
-                        index = grid[pieces[selectedPiece].locY, pieces[selectedPiece].locX];
-                        grid[pieces[selectedPiece].locY-1, pieces[selectedPiece].locX] = index;
+                        pieceValue = grid[pieces[selectedPiece].locY, pieces[selectedPiece].locX];
+                        grid[pieces[selectedPiece].locY-1, pieces[selectedPiece].locX] = pieceValue;
                         grid[pieces[selectedPiece].locY, pieces[selectedPiece].locX] = 1;
                        
                         pieces[selectedPiece].locY--;
@@ -128,8 +125,8 @@ namespace BibleGame
                 {
                     if (grid[pieces[selectedPiece].locY+1, pieces[selectedPiece].locX] == 1)
                     {
-                        index = grid[pieces[selectedPiece].locY, pieces[selectedPiece].locX];
-                        grid[pieces[selectedPiece].locY + 1, pieces[selectedPiece].locX] = index;
+                        pieceValue = grid[pieces[selectedPiece].locY, pieces[selectedPiece].locX];
+                        grid[pieces[selectedPiece].locY + 1, pieces[selectedPiece].locX] = pieceValue;
                         grid[pieces[selectedPiece].locY, pieces[selectedPiece].locX] = 1;
                     
                         pieces[selectedPiece].locY++;

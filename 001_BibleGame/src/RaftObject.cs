@@ -39,10 +39,9 @@ namespace BibleGame
             this.type = type;
             this.position = position;
             this.location = locInArray;
-            Sprite raftSprite = image;
             // A new sprite is made from the template's frame layout, so each object animates on
             // its own; content must still be loaded through LoadContent.
-            this.image = new Sprite(raftSprite.Rows, raftSprite.Columns, raftSprite.FrameWidth, raftSprite.FrameHeight, raftSprite.FrameNum, raftSprite.FPS);
+            this.image = new Sprite(image.Rows, image.Columns, image.FrameWidth, image.FrameHeight, image.FrameNum, image.FPS);
             this.image.Position = this.position;
 
             // Raft items are drawn at three quarters size.

@@ -157,23 +157,23 @@ namespace BibleGame
         /// </summary>
         public bool GameWon()
         {
-            bool right1 = false;
-            bool right2 = false;
-            bool right3 = false;
-            bool left1 = false;
-            bool left2 = false;
-            bool left3 = false;
+            bool sheep1 = false;
+            bool sheep2 = false;
+            bool sheep3 = false;
+            bool wheat1 = false;
+            bool wheat2 = false;
+            bool wheat3 = false;
 
             foreach (RaftObject obj in objects)
             {
-                if (obj.location == 1) right1 = true; 
-                if (obj.location == 2) right2 = true;
-                if (obj.location == 3) right3 = true;
-                if (obj.location == 4) left1 = true;
-                if (obj.location == 5) left2 = true;
-                if (obj.location == 6) left3 = true;
+                if (obj.location == 1) sheep1 = true; 
+                if (obj.location == 2) sheep2 = true;
+                if (obj.location == 3) sheep3 = true;
+                if (obj.location == 4) wheat1 = true;
+                if (obj.location == 5) wheat2 = true;
+                if (obj.location == 6) wheat3 = true;
             }
-            if (right1 && right2 && right3 && left1 && left2 && left3)
+            if (sheep1 && sheep2 && sheep3 && wheat1 && wheat2 && wheat3)
             {
                 return true;
             }
@@ -197,43 +197,43 @@ namespace BibleGame
             {
                 if (obj.location == 1 || obj.location == 2 || obj.location == 3)
                 {
-                    sheepRight++;
+                    sheepLeft++;
                 }
                 if (obj.location == 4 || obj.location == 5 || obj.location == 6)
                 {
-                    sheepLeft++;
+                    wheatLeft++;
                 }
                 if (obj.location == 9 || obj.location == 10 || obj.location == 11)
                 {
-                    wheatRight++;
+                    sheepRight++;
                 }
                 if (obj.location == 12 || obj.location == 13 || obj.location == 14)
                 {
-                    wheatLeft++;
+                    wheatRight++;
                 }
             }
 
-            int raftSheep = -1;
-            int raftWheat = -1;
+            int firstRider = -1;
+            int secondRider = -1;
 
             for (int i = 0; i < objects.Count(); i++)
             {
                 if (objects[i].location == 7)
                 {
-                    raftSheep = i;
+                    firstRider = i;
                 }
                 if (objects[i].location == 8)
                 {
-                    raftWheat = i;
+                    secondRider = i;
                 }
             }
 
             // Both seat indices must still be -1, so a loss is only judged when the raft is empty.
-            if (sheepRight > sheepLeft && sheepLeft != 0 && raftSheep == -1 && raftWheat == -1)
+            if (sheepLeft > wheatLeft && wheatLeft != 0 && firstRider == -1 && secondRider == -1)
             {
                 return 1;
             }
-            else if (wheatRight > wheatLeft && wheatLeft != 0 && raftSheep == -1 && raftWheat == -1)
+            else if (sheepRight > wheatRight && wheatRight != 0 && firstRider == -1 && secondRider == -1)
             {
                 return 2;
             }
@@ -584,22 +584,22 @@ namespace BibleGame
         /// </summary>
         public void MoveRaft()
         {
-            int raftSheep = -1;
-            int raftWheat = -1;
+            int firstRider = -1;
+            int secondRider = -1;
 
             for (int i = 0; i < objects.Count(); i++)
             {
                 if (objects[i].location == 7)
                 {
-                    raftSheep = i;
+                    firstRider = i;
                 }
                 if (objects[i].location == 8)
                 {
-                    raftWheat = i;
+                    secondRider = i;
                 }
             }
             // An empty raft does not cross.
-            if (raftSheep == -1 && raftWheat == -1)
+            if (firstRider == -1 && secondRider == -1)
                 return;
 
             if (raftLeft)
@@ -624,17 +624,17 @@ namespace BibleGame
         /// </summary>
         public void Update()
         {
-            int raftSheep = -1;
-            int raftWheat = -1;
+            int firstRider = -1;
+            int secondRider = -1;
             for (int i = 0; i < objects.Count(); i++)
             {
                 if (objects[i].location == 7)
                 {
-                    raftSheep = i;
+                    firstRider = i;
                 }
                 if (objects[i].location == 8)
                 {
-                    raftWheat = i;
+                    secondRider = i;
                 }
             }
 
@@ -647,10 +647,10 @@ namespace BibleGame
                     // later sit on the raft's current position.
                     spots[6] = new Vector2(spots[6].X - 1, spots[6].Y);
                     spots[7] = new Vector2(spots[7].X - 1, spots[7].Y);
-                    if (raftSheep != -1)
-                        objects[raftSheep].Position = spots[6];
-                    if (raftWheat != -1)
-                        objects[raftWheat].Position = spots[7];
+                    if (firstRider != -1)
+                        objects[firstRider].Position = spots[6];
+                    if (secondRider != -1)
+                        objects[secondRider].Position = spots[7];
                 }
                 else
                 {
@@ -667,10 +667,10 @@ namespace BibleGame
                     raft.SetPositionX(raft.Position.X + 1);
                     spots[6] = new Vector2(spots[6].X + 1, spots[6].Y);
                     spots[7] = new Vector2(spots[7].X + 1, spots[7].Y);
-                    if (raftSheep != -1)
-                        objects[raftSheep].Position = spots[6];
-                    if (raftWheat != -1)
-                        objects[raftWheat].Position = spots[7];
+                    if (firstRider != -1)
+                        objects[firstRider].Position = spots[6];
+                    if (secondRider != -1)
+                        objects[secondRider].Position = spots[7];
                     
                 }
                 else

@@ -18,7 +18,7 @@ namespace XNALibrary
         public Vector2 position;
 
         float emitRate;
-        int i = 0;
+        int nextParticle = 0;
         double timeSinceEmit;
         Random rand;
 
@@ -74,15 +74,15 @@ namespace XNALibrary
             while (timeSinceEmit > TimeSpan.FromSeconds(1).TotalSeconds / emitRate)
             {
                 //obtain the next free particle
-                particles[i].isAlive = true;
-                particles[i].position = position;
+                particles[nextParticle].isAlive = true;
+                particles[nextParticle].position = position;
 
                 timeSinceEmit -= TimeSpan.FromSeconds(1).TotalSeconds / emitRate;
-                i++;
+                nextParticle++;
                 // Wraps to the start of the pool, reviving the oldest slot even if it is still
                 // alive.
-                if (i >= particles.Count)
-                    i = 0;
+                if (nextParticle >= particles.Count)
+                    nextParticle = 0;
             }
 
             //update the particles
